@@ -71,7 +71,7 @@ namespace taldetra
             {
                 PushTokenServices pushRequest = new PushTokenServices();
                 TokenTO token = new TokenTO() { token = sToken, devicetype = iDeviceType };
-                ErrorTokenTO response = await pushRequest.AddToken(token);
+                Request response = await pushRequest.AddToken(token);
                 
                 //store in datbase
                 if (response.error == 0)
@@ -119,7 +119,7 @@ namespace taldetra
                 {
                     PushTokenServices pushRequest = new PushTokenServices();
                     TokenTO token = new TokenTO() { token = sToken, devicetype = iDeviceType };
-                    ErrorTokenTO response = await pushRequest.AddToken(token);
+                    Request response = await pushRequest.AddToken(token);
                 
                     //store in datbase
                     if (response.error == 0)
