@@ -250,10 +250,10 @@ namespace taldetra {
 
                 loadingView.IsRunning = true;
                 // Passenger count is the index plus one, so index 0 means 1 passenger. The
-                // optional address fields are passed as "" when left blank. Day, month and minutes
-                // are written without leading zeros, e.g. 5/3/2024 and 9:5.
+                // optional address fields are passed as "" when left blank. Day and month are
+                // written without leading zeros, minutes with two digits, e.g. 5/3/2024 and 9:05.
                 if (!await Mailer.SendBookingMail (picklocation.Text, entryAddress.Text ?? "", droplocation.Text, entryDropOffAddress.Text ?? "", (nPassengers + 1).ToString (),
-                        datePicker.Date.Day + "/" + datePicker.Date.Month + "/" + datePicker.Date.Year, timePicker.Time.Hours + ":" + timePicker.Time.Minutes,
+                        datePicker.Date.Day + "/" + datePicker.Date.Month + "/" + datePicker.Date.Year, timePicker.Time.Hours + ":" + timePicker.Time.Minutes.ToString ("00"),
                         contactNumber.Text, contactEmail.Text)) {
                     await DisplayAlert ("Error", "Failed to send booking request. Please check that mobile has internet access", "OK");
                     // The spinner is stopped on the failure path as well, before returning, so it
@@ -280,7 +280,7 @@ namespace taldetra {
                     App.Db.UpdateSettings (s);
                 }
 
-                await DisplayAlert ("Error", "Booking successful. You will be contacted shortly", "OK");
+                await DisplayAlert ("Information", "Booking successful. You will be contacted shortly", "OK");
 
                 ((App) App.Current).ShowMainPage ("");
             };
@@ -464,14 +464,15 @@ namespace taldetra {
                 return;
 
             int nPassengers = noOfPassengers.SelectedIndex;
-            // Index 12 is the "MORE THAN 12" entry. Resetting to -1 raises SelectedIndexChanged
-            // again, which re-enters this method with -1 and shows 0€. The rest of this call then
-            // also sees 12 and falls through to the price lookup below.
+            // Index 12 is the "MORE THAN 12" entry, which has no fare: the selection is cleared and
+            // 0€ shown, as ViewRatesPage does.
             if (nPassengers == 12) {
                 if (await DisplayAlert ("Information", "More than 12 passengers require a quote. Do you wish to request for a quote ?", "Yes", "No")) {
                     await Navigation.PushAsync (new RequestAQuotePage ());
                 }
                 noOfPassengers.SelectedIndex = -1;
+                priceLabel.Text = "0€";
+                return;
             }
             // Any missing town or passenger count shows 0€ instead of asking ZoneHelper for a
             // price.

@@ -160,6 +160,7 @@ namespace taldetra
 			grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star ) });
 
 			grid.Children.Add(imgLogoHeader, 0, 0);
+			grid.Children.Add(title, 0, 0);
 			grid.Children.Add(webview, 0, 1);
 			grid.HorizontalOptions = LayoutOptions.FillAndExpand;
 

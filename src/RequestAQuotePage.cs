@@ -150,10 +150,8 @@ namespace taldetra
 					return;
 				}
 
-				// Because of the placeholder, the editor is never empty after losing focus, so an
-				// untouched request box passes this check and its placeholder text is sent as the
-				// request.
-				if (string.IsNullOrEmpty(editor.Text))
+				// The editor holds its placeholder when untouched, which counts as empty.
+				if (string.IsNullOrEmpty(editor.Text) || editor.Text == "TYPE YOUR REQUEST HERE")
 				{
 					await this.DisplayAlert("Information", "Please provide your requirements", "OK");
 					return;
@@ -252,11 +250,11 @@ namespace taldetra
 
 			//settings
 			{
-				// Prefills email and number from the stored settings; the name is saved but is not
-				// filled back in here.
+				// Prefills name, email and number from the stored settings.
 				var settings = App.Db.GetSettings();
 				if (settings != null)
 				{
+					entryNameSurname.Text = settings.NameSurname;
 					entryEmail.Text = settings.Email;
 					entryContactNumber.Text = settings.ContactNo;
 				}

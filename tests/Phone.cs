@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using Backend;
 using Plugin.PushNotification;
@@ -67,7 +68,15 @@ namespace tests
 		/// <summary>The page on screen: the top of the detail's navigation stack.</summary>
 		public static Page Current => Detail.CurrentPage;
 
-		public static string LastAlert => Forms.LastAlert?.Message;
+		/// <summary>The last alert's message, once the app has taken its answer.</summary>
+		public static string LastAlert
+		{
+			get
+			{
+				Forms.LastAnswer.Wait();
+				return Forms.LastAlert?.Message;
+			}
+		}
 
 		public static void WaitFor(Func<bool> condition)
 		{
@@ -117,10 +126,66 @@ namespace tests
 				}
 		}
 
-		/// <summary>Sets the focus as a renderer would.</summary>
+		static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement)
+			.GetField("IsFocusedPropertyKey", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+
+		/// <summary>Sets IsFocused as a renderer would, through its key.</summary>
 		public static void Focus(VisualElement element, bool focused = true)
 		{
-			((IElementController)element).SetValueFromRenderer(VisualElement.IsFocusedProperty, focused);
+			((IElementController)element).SetValueFromRenderer(IsFocusedKey, focused);
+		}
+
+		public static void Menu(string row)
+		{
+			((MenuPage)Main.Master).Selected(row);
+		}
+
+		/// <summary>Chooses a town through the search page that focusing the field opens.</summary>
+		public static void PickTown(Page page, string field, string town)
+		{
+			var entry = Entry<Entry>(page, field);
+			Focus(entry, false);
+			Focus(entry);
+			WaitFor(() => Current is SearchVillagePage);
+			Find<SearchBar>(Current).Text = town;
+			Find<ListView>(Current).NotifyRowTapped(0, null);
+			WaitFor(() => Current == page);
+		}
+
+		/// <summary>Each alert that SUBMIT REQUEST gives on a booking page, in order, with the input that answers it.</summary>
+		public static (string alert, Action fix)[] BookingSteps(Page book)
+		{
+			var now = DateTime.Now;
+			var date = Find<ExtendedDatePicker>(book);
+			return new (string, Action)[]
+			{
+				("Please select a pick up time", () => Find<ExtendedTimePicker>(book).Time = new TimeSpan(now.Hour, now.Minute, 0)),
+				("Please select a pick up date", () => { date.Date = DateTime.Today; Focus(date); Focus(date, false); }),
+				("Booking required more than 2 hrs notice period", () => date.Date = DateTime.Today.AddDays(2)),
+				("Please provide pick location", () => Entry<Entry>(book, "PICK UP TOWN").Text = "Sliema"),
+				("Please provide drop off location", () => Entry<Entry>(book, "DROP OFF TOWN").Text = "Valletta"),
+				("Please provide no of passengers", () => Entry<Picker>(book, "NUMBER OF PASSENGERS").SelectedIndex = 1),
+				("Contact number cannot be empty", () => Entry<Entry>(book, "CONTACT NUMBER").Text = "2123456"),
+				("Contact email cannot be empty", () => Entry<Entry>(book, "EMAIL ADDRESS").Text = "rider@example"),
+				("Email address is invalid", () => Entry<Entry>(book, "EMAIL ADDRESS").Text = "rider@example.com"),
+				("Contact number is invalid", () => Entry<Entry>(book, "CONTACT NUMBER").Text = "21234567"),
+				("Please approve the Terms & Conditions", () => Find<CustomCheckbox>(book).Checked = true),
+			};
+		}
+
+		/// <summary>Each alert that SUBMIT REQUEST gives on the quote page, in order, with the input that answers it.</summary>
+		public static (string alert, Action fix)[] QuoteSteps(Page quote)
+		{
+			var editor = Find<Editor>(quote);
+			return new (string, Action)[]
+			{
+				("Please provide name and surname", () => Entry<Entry>(quote, "YOUR NAME & SURNAME").Text = "Anna <Borg> & Co"),
+				("Please provide contact number", () => Entry<Entry>(quote, "YOUR CONTACT NUMBER").Text = "2123456"),
+				("Contact number is invalid", () => Entry<Entry>(quote, "YOUR CONTACT NUMBER").Text = "21234567"),
+				("Please provide email", () => Entry<Entry>(quote, "YOUR EMAIL").Text = "anna@"),
+				("Please provide your requirements", () => { Focus(editor); editor.Text = "14 people to the airport"; Focus(editor, false); }),
+				("Email address is invalid", () => Entry<Entry>(quote, "YOUR EMAIL").Text = "anna@example.com"),
+			};
 		}
 
 		public static string Html(Element root)

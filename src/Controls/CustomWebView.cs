@@ -5,7 +5,7 @@ using Plugin.Messaging;
 namespace taldetra.Controls
 {
     /// <summary>
-    /// Web view that cancels link navigation and hands http(s), tel: and mail: targets to the
+    /// Web view that cancels link navigation and hands http(s), tel: and mailto: targets to the
     /// system browser, dialer or mail client.
     /// </summary>
     public class CustomWebView : WebView
@@ -33,12 +33,11 @@ namespace taldetra.Controls
                         URL = URL.Remove(0, 4);
                         CrossMessaging.Current.PhoneDialer.MakePhoneCall(URL);
                     }
-                    else if (e.Url.Contains("mail:"))
+                    else if (e.Url.Contains("mailto:"))
                     {
                         e.Cancel = true;
-                        // Strips five characters, so only a URL that starts with "mail:" is left
-                        // holding just the address.
-                        URL = URL.Remove(0, 5);
+                        // Strips the first seven characters, the "mailto:" prefix, leaving the address.
+                        URL = URL.Remove(0, 7);
                         CrossMessaging.Current.EmailMessenger.SendEmail(URL, "", "");
                     }
                 }              

@@ -22,6 +22,9 @@ namespace Xamarin.Forms
 
 		public static AlertArguments LastAlert { get; private set; }
 
+		/// <summary>Gives the last alert its answer a moment later, as the user's tap would; done once the app has taken it.</summary>
+		public static Task LastAnswer { get; private set; } = Task.CompletedTask;
+
 		public static Uri LastOpenedUri { get; private set; }
 
 		public static void Init()
@@ -33,8 +36,9 @@ namespace Xamarin.Forms
 			MessagingCenter.Subscribe<Page, AlertArguments>(alertSubscriber, Page.AlertSignalName, (page, alert) =>
 			{
 				Console.WriteLine("Alert: " + alert.Title + ": " + alert.Message);
+				var answer = AcceptAlerts;
 				LastAlert = alert;
-				alert.SetResult(AcceptAlerts);
+				LastAnswer = Task.Run(() => alert.SetResult(answer));
 			});
 		}
 
