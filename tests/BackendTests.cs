@@ -88,12 +88,7 @@ namespace tests
 			Phone.Start(backend.Address);
 			Phone.Menu("REQUEST A QUOTE");
 			var quote = Phone.Current;
-			foreach (var (alert, fix) in Phone.QuoteSteps(quote))
-			{
-				Phone.Click(quote, "SUBMIT REQUEST");
-				Assert.Equal(alert, Phone.LastAlert);
-				fix();
-			}
+			Phone.SubmitThrough(quote, Phone.QuoteSteps(quote));
 			Phone.Click(quote, "SUBMIT REQUEST");
 			Phone.WaitFor(() => Phone.Current is Dashboard);
 			Assert.StartsWith("Quote request delivered", Phone.LastAlert);

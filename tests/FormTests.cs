@@ -116,12 +116,7 @@ namespace tests
 			Phone.Start();
 			Phone.Menu("BOOK A CAB");
 			var book = Phone.Current;
-			foreach (var (alert, fix) in Phone.BookingSteps(book))
-			{
-				Phone.Click(book, "SUBMIT REQUEST");
-				Assert.Equal(alert, Phone.LastAlert);
-				fix();
-			}
+			Phone.SubmitThrough(book, Phone.BookingSteps(book));
 			Phone.Click(book, "SUBMIT REQUEST");
 			Phone.WaitFor(() => Phone.LastAlert.StartsWith("Failed to send booking request"));
 		}

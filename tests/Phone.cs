@@ -152,6 +152,17 @@ namespace tests
 			WaitFor(() => Current == page);
 		}
 
+		/// <summary>Clicks SUBMIT REQUEST before each step, checks its alert, then gives the step's input.</summary>
+		public static void SubmitThrough(Page page, (string alert, Action fix)[] steps)
+		{
+			foreach (var (alert, fix) in steps)
+			{
+				Click(page, "SUBMIT REQUEST");
+				Assert.Equal(alert, LastAlert);
+				fix();
+			}
+		}
+
 		/// <summary>Each alert that SUBMIT REQUEST gives on a booking page, in order, with the input that answers it.</summary>
 		public static (string alert, Action fix)[] BookingSteps(Page book)
 		{

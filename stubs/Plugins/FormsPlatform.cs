@@ -45,15 +45,21 @@ namespace Xamarin.Forms
 		/// <summary>Follows an application's main page, as the platform does once the app is loaded.</summary>
 		internal static void Load(Application app)
 		{
-			app.PropertyChanging += (s, e) =>
+			Follow(app, nameof(Application.MainPage), () => app.MainPage);
+		}
+
+		/// <summary>The page that a property holds is sent Disappearing before it changes, and the new one is shown.</summary>
+		static void Follow(BindableObject owner, string property, Func<Page> page)
+		{
+			owner.PropertyChanging += (s, e) =>
 			{
-				if (e.PropertyName == nameof(Application.MainPage))
-					app.MainPage?.SendDisappearing();
+				if (e.PropertyName == property)
+					page()?.SendDisappearing();
 			};
-			app.PropertyChanged += (s, e) =>
+			owner.PropertyChanged += (s, e) =>
 			{
-				if (e.PropertyName == nameof(Application.MainPage))
-					Show(app.MainPage, null);
+				if (e.PropertyName == property)
+					Show(page(), null);
 			};
 		}
 
@@ -87,16 +93,7 @@ namespace Xamarin.Forms
 			if (page is MasterDetailPage master)
 			{
 				Enable(master.Master);
-				master.PropertyChanging += (s, e) =>
-				{
-					if (e.PropertyName == nameof(MasterDetailPage.Detail))
-						master.Detail?.SendDisappearing();
-				};
-				master.PropertyChanged += (s, e) =>
-				{
-					if (e.PropertyName == nameof(MasterDetailPage.Detail))
-						Show(master.Detail, null);
-				};
+				Follow(master, nameof(MasterDetailPage.Detail), () => master.Detail);
 			}
 			if (page is NavigationPage navigation)
 			{
