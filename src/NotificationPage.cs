@@ -50,8 +50,9 @@ namespace taldetra
 
 		protected override void OnAppearing()
 		{
-			// The handler is attached on each OnAppearing, so it can pile up; the Init flag makes
-			// every run after the first return at once.
+			// The handler is removed before it is added, so it runs once per appearance; the Init
+			// flag makes every run after the first return at once.
+			this.Appearing -=Page_Appearing;
 			this.Appearing +=Page_Appearing;
 			base.OnAppearing();
 		}

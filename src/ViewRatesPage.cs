@@ -199,8 +199,8 @@ namespace taldetra{
         }
 		protected override void OnAppearing()
 		{
-			// Each call adds the handler again, so after several appearances Page_Appearing runs
-			// more than once per appearance.
+			// The handler is removed before it is added, so Page_Appearing runs once per appearance.
+			this.Appearing -= Page_Appearing;
 			this.Appearing += Page_Appearing;
 		}
 
