@@ -22,9 +22,9 @@ namespace taldetra
             database = conn;
             if (!bUpdate)
             {
-                var dbV = database.CreateTable<DbVersion>();
-                var set = database.CreateTable<Settings>();
-                var token = database.CreateTable<Token>();
+                database.CreateTable<DbVersion>();
+                database.CreateTable<Settings>();
+                database.CreateTable<Token>();
                 database.Insert(new DbVersion
                 {
                     Version = 1,
