@@ -78,14 +78,14 @@ namespace taldetra
             };
             TableRoot tableRoot = new TableRoot();
             tableRoot.Add(tableSection);
-            tableView = new TableView { Root = tableRoot, Intent = TableIntent.Menu, BackgroundColor = Color.FromHex("#373334") };
+            tableView = new TableView { Root = tableRoot, Intent = TableIntent.Menu, BackgroundColor = App.pageGrey };
 
             var logo = new Image { Aspect = Aspect.AspectFit };
             logo.Source = ImageSource.FromFile("cabslogo");
 
 
 
-            BackgroundColor = Color.FromHex("#373334");
+            BackgroundColor = App.pageGrey;
             Content = new StackLayout
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -94,7 +94,7 @@ namespace taldetra
                     logo,
                     tableView,
                 },
-                BackgroundColor = Color.FromHex("#373334")
+                BackgroundColor = App.pageGrey
             };
         }
 
