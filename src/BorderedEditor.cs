@@ -9,7 +9,7 @@ namespace taldetra
             // Highlights the editor while it has focus.
             this.Focused += (sender, e) =>
             {
-                this.BackgroundColor = Color.FromRgb(256, 256, 256);
+                this.BackgroundColor = Color.White;
                 this.TextColor = Color.Black;
             };
 

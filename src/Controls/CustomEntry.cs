@@ -12,9 +12,7 @@ namespace taldetra.Controls
         {
             Focused += (object sender , FocusEventArgs  e) =>
             {
-                // 256 is out of the 0-255 byte range; Color.FromRgb clamps it to full intensity,
-                // giving white.
-                BackgroundColor = Color.FromRgb(256, 256, 256);
+                BackgroundColor = Color.White;
                 TextColor = Color.Black;
             };
 
