@@ -84,10 +84,10 @@ namespace taldetra
 				   
                     string url = App.BACKENDADDR + "/api/tokens";
 
-					var stuff = JsonConvert.SerializeObject(token);
+					var json = JsonConvert.SerializeObject(token);
 
 
-                    HttpResponseMessage httpResponse = await client.PostAsync(url, new StringContent(stuff, UTF8Encoding.UTF8, "text/json"));
+                    HttpResponseMessage httpResponse = await client.PostAsync(url, new StringContent(json, UTF8Encoding.UTF8, "text/json"));
 
                     if (httpResponse.IsSuccessStatusCode)
                     {            

@@ -31,8 +31,8 @@ namespace taldetra.Services
 				try
 				{                    
 					var url = App.BACKENDADDR + "/api/mail";
-					var stuff = JsonConvert.SerializeObject(mail);
-					var httpResponse = await client.PostAsync(url, new StringContent(stuff, UTF8Encoding.UTF8, "text/json"));
+					var json = JsonConvert.SerializeObject(mail);
+					var httpResponse = await client.PostAsync(url, new StringContent(json, UTF8Encoding.UTF8, "text/json"));
 					if (httpResponse.IsSuccessStatusCode)
 					{
 						request.error = Error.Success;
