@@ -49,7 +49,7 @@ namespace taldetra
         /// Builds the same kind of HTML mail as the quote request from nine booking fields. All
         /// parameters are strings, already formatted by the caller.
         /// </summary>
-        public async static Task<bool> SendBookingMail(string pickupTown, string pickupAddress, string dropoffTown, string dropOffAddress, string noOfPassengers, string pickupData, string pickupTime, string contactNo, string contactEmail)
+        public async static Task<bool> SendBookingMail(string pickupTown, string pickupAddress, string dropoffTown, string dropOffAddress, string noOfPassengers, string pickupDate, string pickupTime, string contactNo, string contactEmail)
         {
             string mailSubject = "Cabs+ Booking";
             var mailMessage = "<html><h3>Cabs+ Booking - This is an automated message. Please do not reply directly to this email. You will be contacted shorty.</h3><label><b> Pick up Town : </b></label><br><span>[PICKUPTOWN] </span><br><br><label><b> Pick up Address : </b></label ><br><span>[PICKUPADDRESS] </span><br><br><label><b> Drop off Town :</b></label ><br><span>[DROPOFFTOWN] </span><br><br><label><b> Dropoff Address : </b></label><br><span>[DROPOFFADDRESS] </span><br><br><label><b> No of Passengers : </b></label><br><span>[NOOFPASSENGERS] </span><br><br><label><b> Pick up Date : </b></label><br><span>[PICKUPDATE] </span><br><br><label><b> Pick up Time : </b></label><br><span>[PICKUPTIME] </span><br><br><label><b> Contact No :</b></label><br><span>[CONTACTNO] </span><br><br><label><b> Email : </b></label ><br><span>[EMAIL] </span><br><br></html>";
@@ -59,7 +59,7 @@ namespace taldetra
             mailMessage = mailMessage.Replace("[DROPOFFTOWN]", HtmlEncode(dropoffTown));
             mailMessage = mailMessage.Replace("[DROPOFFADDRESS]", HtmlEncode(dropOffAddress));
             mailMessage = mailMessage.Replace("[NOOFPASSENGERS]", HtmlEncode(noOfPassengers));
-            mailMessage = mailMessage.Replace("[PICKUPDATE]", HtmlEncode(pickupData));
+            mailMessage = mailMessage.Replace("[PICKUPDATE]", HtmlEncode(pickupDate));
             mailMessage = mailMessage.Replace("[PICKUPTIME]", HtmlEncode(pickupTime));
             mailMessage = mailMessage.Replace("[CONTACTNO]", HtmlEncode(contactNo));
             mailMessage = mailMessage.Replace("[EMAIL]", HtmlEncode(contactEmail));
