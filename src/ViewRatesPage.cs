@@ -8,7 +8,7 @@ namespace taldetra{
 
 		CustomEntry picklocation;
 		CustomEntry droplocation;
-        ExtendedPicker noOfPassegners;
+        ExtendedPicker noOfPassengers;
 		Label priceLabel;
 
 		List<string> lstLocations;
@@ -74,25 +74,25 @@ namespace taldetra{
 				UpdateValue();
 			};
 
-			noOfPassegners = new ExtendedPicker ();
-			noOfPassegners.TextColor = Color.White;
-			noOfPassegners.BackgroundColor = App.controlGrey;
-			noOfPassegners.Title = "NUMBER OF PASSENGERS";
-			noOfPassegners.Items.Add ("1");
-			noOfPassegners.Items.Add ("2");
-			noOfPassegners.Items.Add ("3");
-			noOfPassegners.Items.Add ("4");
-			noOfPassegners.Items.Add ("5");
-			noOfPassegners.Items.Add ("6");
-			noOfPassegners.Items.Add ("7");
-			noOfPassegners.Items.Add ("8");
-			noOfPassegners.Items.Add ("9");
-			noOfPassegners.Items.Add ("10");
-			noOfPassegners.Items.Add ("11");
-			noOfPassegners.Items.Add ("12");
-			noOfPassegners.Items.Add ("MORE THAN 12");
+			noOfPassengers = new ExtendedPicker ();
+			noOfPassengers.TextColor = Color.White;
+			noOfPassengers.BackgroundColor = App.controlGrey;
+			noOfPassengers.Title = "NUMBER OF PASSENGERS";
+			noOfPassengers.Items.Add ("1");
+			noOfPassengers.Items.Add ("2");
+			noOfPassengers.Items.Add ("3");
+			noOfPassengers.Items.Add ("4");
+			noOfPassengers.Items.Add ("5");
+			noOfPassengers.Items.Add ("6");
+			noOfPassengers.Items.Add ("7");
+			noOfPassengers.Items.Add ("8");
+			noOfPassengers.Items.Add ("9");
+			noOfPassengers.Items.Add ("10");
+			noOfPassengers.Items.Add ("11");
+			noOfPassengers.Items.Add ("12");
+			noOfPassengers.Items.Add ("MORE THAN 12");
 
-			noOfPassegners.SelectedIndexChanged+= (sender, e) => {
+			noOfPassengers.SelectedIndexChanged+= (sender, e) => {
 				UpdateValue ();
 			};
 
@@ -102,7 +102,7 @@ namespace taldetra{
             btnBookCab.BackgroundColor = Color.FromHex("#E6E432");
 			btnBookCab.TextColor = Color.Black;
 			btnBookCab.Clicked += (sender, e) => {
-				int selIndex = noOfPassegners.SelectedIndex;
+				int selIndex = noOfPassengers.SelectedIndex;
 
 				if(String.IsNullOrEmpty(picklocation.Text)){
 					DisplayAlert("Information","Please provide pick location","OK");
@@ -165,7 +165,7 @@ namespace taldetra{
 			if(!bInit)
 				return;
 
-			int nPassengers = noOfPassegners.SelectedIndex;
+			int nPassengers = noOfPassengers.SelectedIndex;
 
             // Index 12 is the "MORE THAN 12" entry, which has no fare; the user is offered a quote
             // page instead of a price.
@@ -178,7 +178,7 @@ namespace taldetra{
                 }
                 // Clearing the selection resets the price, so returning from the quote page never
                 // leaves a fare shown for the over-twelve entry.
-                noOfPassegners.SelectedIndex = -1;
+                noOfPassengers.SelectedIndex = -1;
                 priceLabel.Text = "0 €";
                 return;
             }
@@ -235,7 +235,7 @@ namespace taldetra{
 					},
 					picklocation,
 					droplocation,					
-					noOfPassegners,
+					noOfPassengers,
 					btnBookCab,
 					new StackLayout{ Padding=new Thickness(0, 10, 23, 0), Children={ labelTerms}}
 				}
