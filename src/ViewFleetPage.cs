@@ -21,7 +21,7 @@ namespace taldetra
 
 	public class ViewFleetPage : ContentPage
 	{
-		CarouselView.FormsPlugin.Abstractions.CarouselViewControl findUSCarousel;
+		CarouselView.FormsPlugin.Abstractions.CarouselViewControl fleetCarousel;
 		Label vehicleName, description, lbPassengers, lbSuitcases, lbBookCab;
 		/// <summary>
 		/// Card order in this list is the carousel order, and UpdateText indexes it by carousel
@@ -64,18 +64,18 @@ namespace taldetra
 
 
 			// carousel
-			findUSCarousel = new CarouselView.FormsPlugin.Abstractions.CarouselViewControl();
+			fleetCarousel = new CarouselView.FormsPlugin.Abstractions.CarouselViewControl();
 
-			findUSCarousel.ItemsSource = lstVehicles;
+			fleetCarousel.ItemsSource = lstVehicles;
 
 			// Each Vehicle is drawn by FleetView; the labels under the carousel are filled
 			// separately by UpdateText.
-			findUSCarousel.ItemTemplate = new DataTemplate(typeof(FleetView));
+			fleetCarousel.ItemTemplate = new DataTemplate(typeof(FleetView));
 
-			findUSCarousel.Position = 0;
-			findUSCarousel.InterPageSpacing = 10;
-			findUSCarousel.ShowIndicators = true;
-			findUSCarousel.HeightRequest = 220;
+			fleetCarousel.Position = 0;
+			fleetCarousel.InterPageSpacing = 10;
+			fleetCarousel.ShowIndicators = true;
+			fleetCarousel.HeightRequest = 220;
 
 			var lbOurFleet = new Label()
 			{
@@ -207,7 +207,7 @@ namespace taldetra
 				Children =
 				{
 					lbOurFleet,
-					findUSCarousel,
+					fleetCarousel,
 					vehicleName,
 					description,
 					passengersPanel,
@@ -221,11 +221,11 @@ namespace taldetra
 				Content = stack
 			};
 
-			findUSCarousel.PositionSelected += (object sender, PositionSelectedEventArgs e) =>
+			fleetCarousel.PositionSelected += (object sender, PositionSelectedEventArgs e) =>
 			{
 				// Reads the control's Position instead of the event data and skips -1, which the
 				// control can report when nothing is selected.
-				int position = findUSCarousel.Position;
+				int position = fleetCarousel.Position;
 				if (position != -1)
 				{
 					UpdateText(position);
