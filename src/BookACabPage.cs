@@ -480,8 +480,7 @@ namespace taldetra {
                 priceLabel.Text = "0€";
                 return;
             }
-            int price = 0;
-            price = ZoneHelper.GetPrice (picklocation.Text, droplocation.Text, nPassengers + 1);
+            int price = ZoneHelper.GetPrice (picklocation.Text, droplocation.Text, nPassengers + 1);
             // A three-digit price is drawn smaller, e.g. 120€ at 30 and 85€ at 45, so it still
             // fits in the middle price column.
             if (price > 99)

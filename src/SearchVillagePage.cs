@@ -65,10 +65,7 @@ namespace taldetra
 
 
           
-			var stackMain = stackFields;
-
-
-			Content = stackMain;
+			Content = stackFields;
 
 
 		}
